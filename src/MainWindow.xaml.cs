@@ -26,8 +26,12 @@ namespace BrivaRix
                     // argument.
                     string strCmdLine = "\"" + Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\" + rom + "\"";
                     // Blocking until the flash tool exits keeps the reboot prompt and restart from
-                    // starting mid-flash.
-                    Process.Start(nvflash, strCmdLine).WaitForExit();
+                    // starting mid-flash; a non-zero exit code is a failed flash and ends the process
+                    // silently, with no reboot.
+                    Process flash = Process.Start(nvflash, strCmdLine);
+                    flash.WaitForExit();
+                    if (flash.ExitCode != 0)
+                        Environment.Exit(Environment.ExitCode);
                     MessageBox.Show("System will reboot in 5 seconds.", "NORRANO VBIOS Update", MessageBoxButton.OK, MessageBoxImage.Information);
                     // The five-second delay matches the message text above; change both together.
                     Process.Start("shutdown", "-r -t 5");
