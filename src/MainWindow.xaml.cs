@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Management;
 using System.Windows;
-using System.Windows.Interop;
 
 namespace BrivaRix
 {
